@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Drawing;
+using System.Globalization;
+
+namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
+{
+    internal class Images
+    {
+        /// <summary>
+        /// The leading backslash lets the file name follow the culture folder directly.
+        /// </summary>
+        private static string res = "\\LV8540Ctrl.ExternalRes.dll";
+
+        /// <summary>
+        /// Evaluated once, when the class is first used. It ends with a backslash so a culture
+        /// folder can follow.
+        /// </summary>
+        private static String entryAssemblyName = (Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)) + "\\";
+
+        internal static string Culture
+        {
+            get
+            {
+                return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            }
+        }
+
+        internal static String ResPath
+        {
+            get
+            {
+                // For example, culture "fr" gives the entry directory +
+                // "fr\LV8540Ctrl.ExternalRes.dll".
+                return entryAssemblyName + Culture + res;
+            }
+        }
+
+
+        internal static Assembly ResAssembly
+        {
+            #region Get value
+
+            // Each access calls LoadFrom again. Only a missing file falls back to the "en" folder;
+            // a missing "en" file or any other load error propagates.
+            get
+            {
+                Assembly def;
+
+                // Catch error when the target culture's satelite assembly doesn't exist
+                try
+                {
+                    // Load the assembly for the culture
+                    def = Assembly.LoadFrom(ResPath);
+                }
+                catch (System.IO.FileNotFoundException ex)
+                {
+                    // Load the default satelite assembly if it couldn't load above
+                    def = Assembly.LoadFrom(entryAssemblyName + "en\\" + res);
+                    System.Diagnostics.Trace.WriteLine("LV8540CtrlImageRes: " + ex.ToString());
+                }
+
+                return def;
+            }
+
+            #endregion Get value
+        }
+
+        internal static Bitmap Facade_8540_USB
+        {
+            get
+            {
+                // The stream is left open because an image built by Image.FromStream needs its
+                // stream for its whole lifetime. A resource name not found in the assembly returns
+                // null.
+                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("facade_8540_USB.jpg");
+
+                if (mStream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                else
+                    return null;
+            }
+        }
+
+        internal static Bitmap CSPrimeMoverCW
+        {
+            get
+            {
+                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("CSPrimeMoverCW.jpg");
+
+                if (mStream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                else
+                    return null;
+            }
+        }
+
+        internal static Bitmap CSPrimeMoverCCW
+        {
+            get
+            {
+                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("CSPrimeMoverCCW.jpg");
+
+                if (mStream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                else
+                    return null;
+            }
+        }
+
+        internal static Bitmap Torque2Quad
+        {
+            get
+            {
+                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("Torque2Quad.jpg");
+
+                if (mStream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                else
+                    return null;
+            }
+        }
+    }
+}
