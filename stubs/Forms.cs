@@ -235,15 +235,17 @@ namespace RaltaLia.Windows.Forms
         /// <summary>Puts the grid's splitter at x pixels.</summary>
         public void SetSpitterTo(int x)
         {
-            foreach (FieldInfo f in typeof(PropertyGrid).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (FieldInfo f in typeof(PropertyGrid).GetFields(any))
             {
-                object view = f.GetValue(this);
-                PropertyInfo splitter = view == null ? null : view.GetType().GetProperty("SplitterLocation", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                MethodInfo move = view == null ? null : view.GetType().GetMethod("MoveSplitterTo", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (splitter != null && splitter.CanWrite)
-                    splitter.SetValue(view, x, null);
-                else if (move != null)
+                Control view = f.GetValue(this) as Control;
+                if (view == null || !view.GetType().Name.EndsWith("PropertyGridView"))
+                    continue;
+                MethodInfo move = view.GetType().GetMethod("MoveSplitterTo", any);
+                if (move != null)
                     move.Invoke(view, new object[] { x });
+                else if (view.Width > x)
+                    view.GetType().GetProperty("SplitterPercent", any)?.SetValue(view, (double)x / view.Width, null);
             }
         }
 

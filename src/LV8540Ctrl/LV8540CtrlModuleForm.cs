@@ -853,6 +853,9 @@ namespace RaltaLia.Instruments.LV8540Ctrl
                     configuration.SetUnits(this.units);
                     configuration.ShowDialog();
                     break;
+                case "Tools.CopyDefaultFriction":
+                    CopyDefaultFriction();
+                    break;
 
                 // Help
                 // Help > Contents

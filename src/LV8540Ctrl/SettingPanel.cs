@@ -172,6 +172,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		private void ModifyPropertyUnits(string propertyName, string siName, string siDesc, string imperialName, string imperialDesc)
 		{
 			LV8540CtrlModuleForm mainForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
+			if (mainForm.Settings8540[propertyName] == null)
+				return;
 
 			// Swaps only the resource keys; the numbers are converted in ConvertSettingsValue.
 			if ((units == 0) || (units == 1))	//SI
@@ -306,6 +308,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		private void ConvertPropertyAttributes(string propertyName, ConvertTypesEnum type)
 		{
 			LV8540CtrlModuleForm mainForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
+			if (mainForm.Settings8540[propertyName] == null)
+				return;
 
 			// All four values are read before any is written, so each conversion starts from the
 			// original numbers.

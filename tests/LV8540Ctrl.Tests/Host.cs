@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -86,6 +87,31 @@ namespace LV8540Ctrl.Tests
             Ui(() => Item(path).PerformClick());
         }
 
+        /// <summary>Clicks the menu item without waiting, for an item that opens a modal window.</summary>
+        public void ClickAsync(params int[] path)
+        {
+            Form.BeginInvoke(new Action(() => Item(path).PerformClick()));
+        }
+
+        /// <summary>Opens the menu item's submenu, as the user does before choosing in it.</summary>
+        public void Open(params int[] path)
+        {
+            Ui(() => typeof(MenuItem).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Item(path), new object[] { EventArgs.Empty }));
+        }
+
+        /// <summary>A private field of the first commit's code, as the program holds it.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        /// <summary>Calls a private or protected method of an object.</summary>
+        public static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+        }
+
         public MenuItem Item(params int[] path)
         {
             Menu menu = Form.Menu;
@@ -100,6 +126,25 @@ namespace LV8540Ctrl.Tests
             for (int i = 0; i < 100 && !condition(); i++)
                 Thread.Sleep(50);
             return condition();
+        }
+
+        /// <summary>
+        /// Waits for the modal form of the type named, hands it to read on the window's thread,
+        /// then closes it.
+        /// </summary>
+        public T CloseModal<T>(string typeName, Func<Form, T> read)
+        {
+            Form modal = null;
+            Assert.True(WaitFor(() => (modal = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName))) != null));
+            T result = Ui(() => read(modal));
+            Ui(() => modal.Close());
+            return result;
+        }
+
+        /// <summary>The caption and text of the message box shown, which is then closed.</summary>
+        public string[] CloseMessageBox()
+        {
+            return CloseModal("MessageBoxForm", f => new[] { f.Text, (string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f) });
         }
 
         public void Dispose()
