@@ -95,7 +95,7 @@ namespace RaltaLia.Windows.Forms
     /// <summary>Gives components a command id.</summary>
     public class LVIdPropertyProvider : Component
     {
-        private readonly Hashtable ids = new Hashtable();
+        protected readonly Hashtable Ids = new Hashtable();
 
         public LVIdPropertyProvider(IContainer container)
         {
@@ -104,12 +104,12 @@ namespace RaltaLia.Windows.Forms
 
         public void SetId(Component component, string id)
         {
-            ids[component] = id;
+            Ids[component] = id;
         }
 
         public string GetId(Component component)
         {
-            return (string)ids[component];
+            return (string)Ids[component];
         }
     }
 
@@ -261,11 +261,8 @@ namespace RaltaLia.Windows.GuiComponents
 {
     public class LVPolynomial
     {
-        private readonly double[] coefficients;
-
         public LVPolynomial(int order)
         {
-            coefficients = new double[order + 1];
         }
     }
 }

@@ -19,23 +19,20 @@ namespace RaltaLia.Localization
     }
 
     /// <summary>Gives components of a container the resource key of their text.</summary>
-    public class LVLanguagePropertyProvider : Component
+    public class LVLanguagePropertyProvider : LVIdPropertyProvider
     {
-        private readonly Hashtable ids = new Hashtable();
-
-        public LVLanguagePropertyProvider(IContainer container)
+        public LVLanguagePropertyProvider(IContainer container) : base(container)
         {
-            container.Add(this);
         }
 
         public void SetTranslationID(Component component, string id)
         {
-            ids[component] = id;
+            SetId(component, id);
         }
 
         internal void Translate(ResourceManager resources)
         {
-            foreach (DictionaryEntry e in ids)
+            foreach (DictionaryEntry e in Ids)
             {
                 string text = resources.GetString((string)e.Value, CultureInfo.CurrentUICulture);
                 if (text != null && e.Key is MenuItem)

@@ -21,6 +21,8 @@ namespace LV8540Ctrl.Tests
                     if (at < expected.Length && call.StartsWith(expected[at]))
                         at++;
                 Assert.Equal(expected.Length, at);
+                Assert.True(host.Ui(() => Host.Field<System.Windows.Forms.Timer>(host.Form, "timerPoll").Enabled));
+                Assert.True(Host.Field<RaltaLia.Acq.LVAcqClient>(host.App.Module, "acqClient").IsAlive);
             }
         }
     }
