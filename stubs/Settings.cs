@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 
@@ -216,6 +217,7 @@ namespace RaltaLia.Settings
         {
             foreach (SettingModifier m in order)
                 m.Translate();
+            Notify();
         }
 
         internal void Notify()
@@ -289,7 +291,15 @@ namespace RaltaLia.Windows.GuiComponents.Forms
             Setting.ModifierDescriptor d = context?.PropertyDescriptor as Setting.ModifierDescriptor;
             if (d != null && d.Modifier.AllowedEnumValues is ICollection)
                 return new StandardValuesCollection((ICollection)d.Modifier.AllowedEnumValues);
-            return base.GetStandardValues(context);
+            return new StandardValuesCollection(Enum.GetValues(EnumType).Cast<object>().Distinct().ToArray());
+        }
+
+        /// <summary>A value that has several names shows the first one declared.</summary>
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            if (destinationType == typeof(string) && value != null && value.GetType() == EnumType)
+                return Enum.GetNames(EnumType).FirstOrDefault(n => Enum.Parse(EnumType, n).Equals(value)) ?? value.ToString();
+            return base.ConvertTo(context, culture, value, destinationType);
         }
     }
 
