@@ -70,7 +70,8 @@ namespace RaltaLia.Localization
                 if (!(e.Key is Control) || !((Control)e.Key).IsDisposed)
                     ((LVLanguagePropertyProvider)e.Value).Translate(((ITranslatableContainer)e.Key).GetRessMgr());
             foreach (LVForm form in LVForm.OpenForms)
-                form.OnTranslate(null, EventArgs.Empty);
+                if (!form.InvokeRequired)
+                    form.OnTranslate(null, EventArgs.Empty);
         }
     }
 }

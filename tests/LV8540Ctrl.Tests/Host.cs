@@ -56,6 +56,7 @@ namespace LV8540Ctrl.Tests
                 Application.Idle += delegate { ready.Set(); };
                 Application.Run(Form);
             });
+            gui.IsBackground = true;
             gui.SetApartmentState(ApartmentState.STA);
             gui.Start();
             ready.WaitOne(20000);
@@ -135,7 +136,7 @@ namespace LV8540Ctrl.Tests
         public T CloseModal<T>(string typeName, Func<Form, T> read)
         {
             Form modal = null;
-            Assert.True(WaitFor(() => (modal = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName))) != null));
+            Assert.True(WaitFor(() => (modal = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible && !f.InvokeRequired))) != null));
             T result = Ui(() => read(modal));
             Ui(() => modal.Close());
             return result;
