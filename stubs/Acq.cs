@@ -38,11 +38,9 @@ namespace RaltaLia.Acq
     public abstract class LVAcqData : ICloneable
     {
         protected byte[] mData;
-        private readonly LVAcqDataType type;
 
         protected LVAcqData(LVAcqDataType type, int nbBytes)
         {
-            this.type = type;
             mData = new byte[nbBytes];
         }
 
