@@ -229,7 +229,7 @@ namespace RaltaLia.Windows.Forms
     public class LVGraphicCenterLinAxis { }
     public class LVGraphicPointCurve { }
 
-    /// <summary>A property grid whose inner controls hand their mouse wheel to it.</summary>
+    /// <summary>A property grid that raises its mouse wheel once a turn.</summary>
     public class LVPropertyGrid : PropertyGrid
     {
         /// <summary>Puts the grid's splitter at x pixels.</summary>
@@ -249,10 +249,35 @@ namespace RaltaLia.Windows.Forms
             }
         }
 
-        protected override void OnControlAdded(ControlEventArgs e)
+        /// <summary>Refreshes the grid and keeps the selected property selected.</summary>
+        public override void Refresh()
         {
-            base.OnControlAdded(e);
-            e.Control.MouseWheel += delegate (object s, MouseEventArgs a) { OnMouseWheel(a); };
+            string name = SelectedGridItem?.PropertyDescriptor?.Name;
+            base.Refresh();
+            GridItem root = SelectedGridItem;
+            while (root?.Parent != null)
+                root = root.Parent;
+            GridItem item = root == null || name == null ? null : FindItem(root, name);
+            if (item != null && item != SelectedGridItem)
+                SelectedGridItem = item;
+        }
+
+        private static GridItem FindItem(GridItem parent, string name)
+        {
+            foreach (GridItem child in parent.GridItems)
+            {
+                GridItem found = child.PropertyDescriptor?.Name == name ? child : FindItem(child, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>A wheel turn that reaches the grid goes no further, so its owner hears it once.</summary>
+        protected override void DefWndProc(ref Message m)
+        {
+            if (m.Msg != 0x020A)
+                base.DefWndProc(ref m);
         }
     }
 }

@@ -74,9 +74,12 @@ namespace LV8540Ctrl.Tests
                     while (root.Parent != null)
                         root = root.Parent;
                     grid.SelectedGridItem = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).First(i => i.PropertyDescriptor.Name == "Speed");
-                    Host.Call(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, 240));
+                    Control view = grid.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Single(c => c.GetType().Name == "PropertyGridView");
+                    for (int notch = 0; notch < 2; notch++)
+                        Host.Call(view, "WndProc", Message.Create(view.Handle, 0x020A, new IntPtr(120 << 16), IntPtr.Zero));
                 });
                 Assert.Equal(1202f, host.Device.Speed);
+                Assert.Equal("Speed", host.Ui(() => grid.SelectedGridItem.PropertyDescriptor.Name));
 
                 Edit(host, "LdType", "Speed");
                 Edit(host, "Torque", "2.5");
