@@ -51,13 +51,18 @@ namespace RaltaLia.Instruments
             }
 
             /// <summary>
-            /// Closing is always cancelled and the form is hidden instead, so the instance survives
-            /// for later Show calls. This also means the LdType subscription is never removed.
+            /// A close by the user is cancelled and the form is hidden instead, so the instance
+            /// survives for later Show calls; any other close (owner, application exit, shutdown)
+            /// goes ahead.
             /// </summary>
             protected override void OnFormClosing(FormClosingEventArgs e)
             {
-                e.Cancel = true;
-                this.Hide();
+                if (e.CloseReason == CloseReason.UserClosing)
+                {
+                    e.Cancel = true;
+                    this.Hide();
+                }
+                base.OnFormClosing(e);
             }
 
             private void OnSettingsChanged(object obj, SettingEventArgs args)

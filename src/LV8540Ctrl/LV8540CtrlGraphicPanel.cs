@@ -92,8 +92,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         //******************************GRAPHIC PANEL FUNCTIONS*********************************************
         public LV8540CtrlGraphicPanel()
 		{
-			// Seeded before any data arrives, so the first energy step measures from panel
-			// creation.
+			// Energy is counted only while continuous refresh runs; starting or stopping it
+			// restarts the clock (OnContRefreshCheckedChanged).
 			lastTime = DateTime.Now.Ticks;
 			InitializeComponent();
 			InitializeGraphic();
@@ -237,9 +237,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
 			currentTime = DateTime.Now.Ticks;
 			// The elapsed time is measured between successive calls, not at a fixed sample rate.
-			// The first call after construction therefore counts the time since the constructor
-			// ran.
-			double time = currentTime - lastTime;
+			// A one-shot refresh, or a reading while continuous refresh is off, adds no energy.
+			double time = contRefreshButton.Checked ? currentTime - lastTime : 0;
 			lastTime = currentTime;
 			// DateTime ticks are 100 ns, so dividing by 10,000,000 gives seconds.
 			time /= 10000000.0;
@@ -431,6 +430,11 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		private void OnContRefreshClick(object sender, EventArgs e)
 		{
 			moduleForm.OnMeterToolbarButton((string)((Control)sender).Tag);
+		}
+
+		private void OnContRefreshCheckedChanged(object sender, EventArgs e)
+		{
+			lastTime = DateTime.Now.Ticks;
 		}
 
 		private string GetMeterTypeDesc(MeterType mt)
@@ -754,6 +758,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			contRefreshButton.Tag = "View.ContinuousRefresh";
 			contRefreshButton.UseVisualStyleBackColor = true;
 			contRefreshButton.Click += OnContRefreshClick;
+			contRefreshButton.CheckedChanged += OnContRefreshCheckedChanged;
 			// 
 			// refreshButton
 			// 

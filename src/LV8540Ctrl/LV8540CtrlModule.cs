@@ -27,12 +27,13 @@ namespace RaltaLia.Instruments.LV8540Ctrl
                 "tcp://localhost:" + port + "/LVDacEmsAcq.rem");
         }
         /// <summary>
-        /// acqClient exists only after StartThreads, so disposing before that call throws on the
-        /// null client.
+        /// acqClient exists only after StartThreads, so a module disposed before that call has no
+        /// thread to stop.
         /// </summary>
         public override void Dispose()
         {
-            ((LVAcqClient)acqClient).StopThread();
+            if (acqClient != null)
+                ((LVAcqClient)acqClient).StopThread();
             base.Dispose();
         }
 

@@ -30,7 +30,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         private LV8540CtrlConfigurationForm configuration;
         private bool lastLoadSwitch = true;
         private int units;
-        private System.Timers.Timer timerRefresh;
+        private System.Windows.Forms.Timer timerRefresh;
         private System.Windows.Forms.Timer timerPoll;
         private FrictionState frictionCompState = FrictionState.None;
         private int oldFault;
@@ -93,11 +93,11 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             settings["LdType"].SettingsChanged += new SettingsHandler(this.OnSettingsChanged);
             mainMenu.EnableItemEvents();
             base.Initialize();
-            // System.Timers.Timer raises Elapsed on a thread-pool thread every 500 ms, so
-            // OnRefreshTick runs off the UI thread.
-            this.timerRefresh = new System.Timers.Timer();
+            // The Windows Forms timer ticks on the UI thread every 500 ms, so OnRefreshTick never
+            // runs beside another settings write.
+            this.timerRefresh = new System.Windows.Forms.Timer();
             this.timerRefresh.Interval = 500;
-            this.timerRefresh.Elapsed += new ElapsedEventHandler(this.OnRefreshTick);
+            this.timerRefresh.Tick += new EventHandler(this.OnRefreshTick);
             // The Windows Forms timer ticks on the UI thread every 1000 ms; it is started in
             // OnLoad, once settings are wired to the device.
             this.timerPoll = new System.Windows.Forms.Timer();
@@ -626,7 +626,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		#region Inherited methods
 
 		/// <summary>
-		/// The refresh timer is stopped on both paths, disposing or not, so no further Elapsed
+		/// The refresh timer is stopped on both paths, disposing or not, so no further tick
 		/// writes reach the device.
 		/// </summary>
 		protected override void Dispose( bool disposing )
@@ -797,6 +797,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             Win32.SetActiveWindow(hWndParent.ToInt32());
             Win32.SetFocus(((LVApp)LV8540Ctrl.GetApp()).GetWndParent().ToInt32());
 
+            this.timerPoll.Stop();
             moduleEms.Close8540();
         }
 
@@ -914,7 +915,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			}
 		}
 		/// <summary>
-		/// Runs on a thread-pool thread, because timerRefresh is a System.Timers.Timer.
+		/// Runs on the UI thread, because timerRefresh is a Windows Forms timer.
 		/// </summary>
 		private void OnRefreshTick(object sender, EventArgs e)
 		{
@@ -991,13 +992,13 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         {
             if (this.settingsPanel.DockState.Equals(DockState.DockLeft) && this.dockPanel.Width >= 230)
             {
-                this.dockPanel.DockLeftPortion = this.dockPanel.Width-230;
-                this.dockPanel.DockRightPortion = 230;
+                this.dockPanel.DockLeftPortion = 230;
+                this.dockPanel.DockRightPortion = this.dockPanel.Width-230;
             }
             else if (this.settingsPanel.DockState.Equals(DockState.DockRight) && this.dockPanel.Width >= 230)
             {
-                this.dockPanel.DockRightPortion = this.dockPanel.Width-230;
-                this.dockPanel.DockLeftPortion = 230;
+                this.dockPanel.DockRightPortion = 230;
+                this.dockPanel.DockLeftPortion = this.dockPanel.Width-230;
             }
         }
 

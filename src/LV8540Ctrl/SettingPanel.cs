@@ -28,6 +28,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		{
 			strRes = ressources;
 			strKey = key;
+			strAssembly = assmbly;
 
 			// An empty resource name or key leaves the title text as it is.
 			if (strRes != "" && strKey != "")
@@ -36,6 +37,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
 		protected string strRes = "";
 		protected string strKey = "";
+		protected Assembly strAssembly;
 
 		public SettingPanel()
 		{
@@ -94,7 +96,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		public void Translate()
 		{
 			if (strRes != "" && strKey != "")
-				LVThreadSafe.SetText(this, Setting.GetText(this.GetType().Assembly, strRes, strKey));
+				LVThreadSafe.SetText(this, Setting.GetText(strAssembly, strRes, strKey));
 
 			if (propertyGrid.SelectedObject is Setting)
 			{
@@ -301,6 +303,12 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			this.ConvertPropertyAttributes("WtWindSpeed", ConvertTypesEnum.Speed);
 			this.ConvertPropertyAttributes("WtAirDensity", ConvertTypesEnum.Density);
 			this.ConvertPropertyAttributes("HtInertia", ConvertTypesEnum.Inertia);
+			this.ConvertPropertyAttributes("CxInertia", ConvertTypesEnum.Inertia);
+
+			this.ConvertPropertyAttributes("LinFrictionCoeff", ConvertTypesEnum.Friction);
+			this.ConvertPropertyAttributes("CxFrictionCoeff", ConvertTypesEnum.Friction);
+			this.ConvertPropertyAttributes("SqFrictionCoeff", ConvertTypesEnum.Friction);
+			this.ConvertPropertyAttributes("CxFrictionCoeff2", ConvertTypesEnum.Friction);
 
 			propertyGrid.Refresh();
 		}

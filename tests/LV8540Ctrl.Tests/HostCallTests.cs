@@ -125,6 +125,7 @@ namespace LV8540Ctrl.Tests
                     Assert.Equal("Close8540", log.Last());
                     Assert.Contains("Set8540StartStop Stop", log);
                     Assert.False(client.IsAlive);
+                    Assert.False(Host.Field<System.Windows.Forms.Timer>(host.Form, "timerPoll").Enabled);
                 }
             }
         }

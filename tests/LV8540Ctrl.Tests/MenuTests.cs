@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace LV8540Ctrl.Tests
@@ -20,6 +21,10 @@ namespace LV8540Ctrl.Tests
                 Assert.False(host.Ui(() => host.Form.FrontPanel.Visible || host.Form.FrontPanel.IsDisposed));
                 host.Ui(() => show.PerformClick());
                 Assert.True(host.Ui(() => host.Form.FrontPanel.Visible));
+
+                FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+                host.Ui(() => Host.Call(host.Form.FrontPanel, "OnFormClosing", exit));
+                Assert.False(exit.Cancel);
             }
         }
 
@@ -38,6 +43,10 @@ namespace LV8540Ctrl.Tests
                 Assert.False(host.Ui(() => host.Form.SettingsPanel.IsHidden));
                 host.Open(1);
                 Assert.True(host.Ui(() => host.Item(1, 0).Checked));
+
+                DockPanel dockPanel = Host.Field<DockPanel>(host.Form, "dockPanel");
+                host.Ui(() => host.Form.SettingsPanel.Show(dockPanel, DockState.DockLeft));
+                Assert.Equal(230, dockPanel.DockLeftPortion);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using RaltaLia.Acq;
 using RaltaLia.Instruments.LV8540Ctrl;
@@ -33,30 +34,39 @@ namespace LV8540Ctrl.Tests
                 Assert.Equal(new object[] { "Refresh8540" }, host.Device.Log.ToArray());
                 Assert.Equal(2, panel.Meter2.Value);
                 Assert.Equal(314.2, Math.Round(panel.Meter3.Value, 1));
-                Assert.True(panel.Meter4.Value > 0);
+                Assert.Equal(0, panel.Meter4.Value);
 
+                host.Ui(() => Host.Call(panel.ContRefreshButton, "OnClick", EventArgs.Empty));
+                Assert.True(host.Ui(() => host.Item(1, 3).Checked));
+                Assert.True(Host.WaitFor(() => host.Device.Log.Count >= 3 && panel.Meter4.Value > 0));
+                Assert.Equal(0, host.Ui(() => { host.Device.Log.Clear(); Thread.Sleep(1200); return host.Device.Log.Count; }));
+
+                host.Click(1, 3);
                 int sent = 0;
                 host.App.TableSettingChanged += delegate { sent++; };
                 host.Ui(() => panel.Meter4.ContextMenu.MenuItems[0].PerformClick());
                 Assert.Equal(0, panel.Meter4.Value);
                 Assert.Equal(1, sent);
-
-                host.Ui(() => Host.Call(panel.ContRefreshButton, "OnClick", EventArgs.Empty));
-                Assert.True(host.Ui(() => host.Item(1, 3).Checked));
-                Assert.True(Host.WaitFor(() => host.Device.Log.Count >= 3));
             }
         }
 
         [Fact]
-        public void EnergyAddsPowerTimesTheTimeSinceTheLastReadingAndPrecisionFollowsMagnitude()
+        public void EnergyAddsPowerTimesTheTimeSinceTheLastContinuousReadingAndPrecisionFollowsMagnitude()
         {
             using (Host host = new Host())
             {
                 LV8540CtrlGraphicPanel panel = host.Form.MeterPanel;
+                System.Reflection.FieldInfo lastTime = panel.GetType().GetField("lastTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 host.Ui(() =>
                 {
-                    panel.GetType().GetField("lastTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                        .SetValue(panel, DateTime.Now.Ticks - TimeSpan.FromHours(1).Ticks);
+                    lastTime.SetValue(panel, DateTime.Now.Ticks - TimeSpan.FromHours(1).Ticks);
+                    panel.ContRefreshButton.Checked = true;
+                    panel.SetMeterData(new[] { 1500f, 2f });
+                });
+                Assert.True(panel.Meter4.Value < 0.1);
+                host.Ui(() =>
+                {
+                    lastTime.SetValue(panel, DateTime.Now.Ticks - TimeSpan.FromHours(1).Ticks);
                     panel.SetMeterData(new[] { 1500f, 2f });
                 });
                 Assert.Equal(314.16, panel.Meter4.Value, 1);

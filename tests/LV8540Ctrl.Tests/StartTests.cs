@@ -11,6 +11,7 @@ namespace LV8540Ctrl.Tests
         public void J1_HostStartsTheAppAndTheDeviceGetsItsFirstSettings()
         {
             Assert.Throws<Exception>(() => new RaltaLia.Instruments.LV8540Ctrl.LV8540CtrlFactory().CreateInstance(typeof(IComparable), null));
+            new RaltaLia.Instruments.LV8540Ctrl.LV8540CtrlModule(IntPtr.Zero, null, 1).Dispose();
             using (Host host = new Host())
             {
                 Assert.NotNull(host.Proxy);
