@@ -215,7 +215,7 @@ namespace RaltaLia.Instruments
             /// </summary>
             private void OnLoad(object sender, EventArgs e)
             {
-                settings = ((LV8540CtrlModuleForm)((LVApp)LV8540Ctrl.GetApp()).MainForm).Settings8540;
+                settings = ((LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm).Settings8540;
                 // Only LdType is subscribed, so OnSettingsChanged never receives any other
                 // setting.
                 settings["LdType"].SettingsChanged += new SettingsHandler(OnSettingsChanged);

@@ -42,7 +42,7 @@ namespace RaltaLia.Instruments
                     if (!mInstrumentIsClosing)
                     {
                         LVLanguage.SetLanguage(language);
-                        ((LVApp)LV8540Ctrl.GetApp()).Settings[LVApp.SETTING_LANGUAGE].Value = language;
+                        LV8540Ctrl.GetApp().Settings[LVApp.SETTING_LANGUAGE].Value = language;
                     }
                 }
             }

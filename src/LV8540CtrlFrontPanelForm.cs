@@ -27,7 +27,7 @@ namespace RaltaLia.Instruments
 
                 // Requires the app main form to exist already, because the constructor subscribes
                 // to its settings.
-                settings = ((LV8540CtrlModuleForm)((LVApp)LV8540Ctrl.GetApp()).MainForm).Settings8540;
+                settings = ((LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm).Settings8540;
                 settings["LdType"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
             }
 
@@ -39,7 +39,7 @@ namespace RaltaLia.Instruments
 
             public override void OnTranslate(Object paramSender, EventArgs paramEvent)
             {
-                LV8540CtrlSettings lLV8540CtrlSettings = ((LV8540CtrlModuleForm)((LVApp)LV8540Ctrl.GetApp()).MainForm).Settings8540;
+                LV8540CtrlSettings lLV8540CtrlSettings = ((LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm).Settings8540;
                 Type lResType = typeof(Resources.Translation.Strings);
 
                 Windows.Forms.LVThreadSafe.SetPropertyFromResKey(this, lResType, "FormFrontPanel", "Text");

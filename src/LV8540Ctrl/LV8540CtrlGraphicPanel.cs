@@ -127,7 +127,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			LV8540Ctrl module = (LV8540Ctrl)LVApp.GetApp(typeof(LV8540Ctrl));
 			// Only a Reset on the energy meter clears its value. Every meter setting change is
 			// then forwarded to the module so the data table is resent.
-			if((Meter)sender == meter4 && e.ButtonType == ButtonTypeEnum.Reset)
+			if(sender == meter4 && e.ButtonType == ButtonTypeEnum.Reset)
 			{
 				((Meter)sender).Value = 0;
 			}
@@ -280,12 +280,12 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			{
 				// Runs only when the torque system actually switched. This avoids converting the
 				// value that is already shown twice.
-				double val = (double)meter2.Value;
+				double val = meter2.Value;
 				meter2.Value = ConvertTorque(val);
 			}
 			if(powerUnitsChanged)
 			{
-				double val = (double)meter3.Value;
+				double val = meter3.Value;
                 meter3.Value = ConvertPower(val);
 			}
 			UpdateMeters();
@@ -299,7 +299,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		{
 			this.meter1.Name = "Meter0";
 			this.meter1.Value = 0d;
-            ((Meter)meter1).Tag = 0;
+            this.meter1.Tag = 0;
 			this.meter1.MeterName = "D1";
 			this.meter1.AnalogRange = RaltaLia.Windows.Forms.Meter.Range.Metric;
 			this.meter1.MeterSettingChanged += new Meter.MeterSettingChangedHandler(this.OnMeterSettingChanged);
@@ -345,7 +345,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			// The settings must be fetched before SelectLoad. UpdateText, UpdateMeters and
 			// UpdateKnobValue all read settings or moduleForm, and they would fail if these were
 			// null.
-			moduleForm = (LV8540CtrlModuleForm)((LVApp)LV8540Ctrl.GetApp()).MainForm;
+			moduleForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
 			settings = moduleForm.Settings8540;
 			SelectLoad();
 			// Only LdType has a case in OnSettingsChanged. Changes to Speed and Torque reach the

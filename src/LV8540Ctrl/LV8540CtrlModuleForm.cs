@@ -743,7 +743,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
             // The extra QC menu entry exists only in QC mode and is appended after the four
             // designer items at index 4.
-            if (((LVApp)(LV8540Ctrl.GetApp())).ProgramMode == LVApp.ExecutingMode.QCMode)
+            if (LV8540Ctrl.GetApp().ProgramMode == LVApp.ExecutingMode.QCMode)
             {
                 this.createFrictionLUT = new MenuItem();
                 this.createFrictionLUT.Index = 4;
@@ -793,9 +793,9 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             
             settings["OpStatus"].Value = StartStopStatus.Stop;
             // Activation and focus return to the parent window before the device is closed.
-            System.IntPtr hWndParent = ((LVApp)LV8540Ctrl.GetApp()).GetWndParent();
+            System.IntPtr hWndParent = LV8540Ctrl.GetApp().GetWndParent();
             Win32.SetActiveWindow(hWndParent.ToInt32());
-            Win32.SetFocus(((LVApp)LV8540Ctrl.GetApp()).GetWndParent().ToInt32());
+            Win32.SetFocus(LV8540Ctrl.GetApp().GetWndParent().ToInt32());
 
             this.timerPoll.Stop();
             moduleEms.Close8540();
@@ -931,7 +931,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         private void OverwriteFrictionLUT()
         {
-            if (((LVApp)(LV8540Ctrl.GetApp())).ProgramMode == LVApp.ExecutingMode.QCMode)
+            if (LV8540Ctrl.GetApp().ProgramMode == LVApp.ExecutingMode.QCMode)
             {
                 DialogResult result = MessageBox.Show(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.MessageOverwriteFrictionLUT, RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.OverwriteFrictionLUT, MessageBoxButtons.YesNo);
             }
@@ -947,15 +947,15 @@ namespace RaltaLia.Instruments.LV8540Ctrl
            
             // The window position is updated on activation; the numeric arguments are passed as
             // they stand.
-            Win32.SetWindowPos((uint)(int)(IntPtr)this.Handle, -2, 50, 50, 0, 0, 0x0043);      
+            Win32.SetWindowPos((uint)(int)this.Handle, -2, 50, 50, 0, 0, 0x0043);      
         }
 
         private void LV8540CtrlModuleForm_Deactivate(object sender, System.EventArgs e)
         {
           
             // On deactivation two position calls are made in this order.
-            Win32.SetWindowPos((uint)(int)(IntPtr)this.Handle, -1, 50, 50, 0, 0, 0x0043);
-            Win32.SetWindowPos((uint)(int)(IntPtr)this.Handle, -2, 50, 50, 0, 0, 0x0043);
+            Win32.SetWindowPos((uint)(int)this.Handle, -1, 50, 50, 0, 0, 0x0043);
+            Win32.SetWindowPos((uint)(int)this.Handle, -2, 50, 50, 0, 0, 0x0043);
 
         }
         #endregion Custom methods

@@ -30,9 +30,9 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         {
             // When called off the UI thread, the same method is queued on the form with
             // BeginInvoke and this call returns before the form or settings change.
-            if (((LV8540CtrlModuleForm)((LVApp)LV8540Ctrl.GetApp()).MainForm).InvokeRequired)
+            if (LV8540Ctrl.GetApp().MainForm.InvokeRequired)
             {
-                LV8540CtrlModuleForm lv8540CtrlModuleForm = (LV8540CtrlModuleForm)(((LVApp)LV8540Ctrl.GetApp()).MainForm);
+                LV8540CtrlModuleForm lv8540CtrlModuleForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
                 MethodInvoker_AssignValuesToSettings mi = new MethodInvoker_AssignValuesToSettings(AssignValuesToSettings);
                 object[] args = new object[2];
                 args[0] = lv8540CtrlDeserialize;
@@ -41,7 +41,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             }
             else
             {
-                LV8540CtrlModuleForm lv8540CtrlModuleForm = (LV8540CtrlModuleForm)(((LVApp)LV8540Ctrl.GetApp()).MainForm);
+                LV8540CtrlModuleForm lv8540CtrlModuleForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
 
 
                 // Location and size are applied outside the settings lock, and only on the UI
@@ -55,8 +55,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
                     // The operating status is never restored; it is reset to the enum default so a
                     // loaded configuration does not restore the run state.
                     settings["OpStatus"].Value = default(StartStopStatus);
-                    settings["Speed"].Value = (float)lv8540CtrlDeserialize.Speed;
-                    settings["Torque"].Value = (float)lv8540CtrlDeserialize.Torque;
+                    settings["Speed"].Value = lv8540CtrlDeserialize.Speed;
+                    settings["Torque"].Value = lv8540CtrlDeserialize.Torque;
                 }
 
             }
@@ -66,7 +66,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         /// </summary>
         public void AssignSettingsToValues(LV8540CtrlSettings settings, ref LV8540CtrlSerializable lv8540CtrlSerialize)
         {
-                LV8540CtrlModuleForm lv8540CtrlModuleForm = (LV8540CtrlModuleForm)(((LVApp)LV8540Ctrl.GetApp()).MainForm);
+                LV8540CtrlModuleForm lv8540CtrlModuleForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
                
                 
                 lv8540CtrlSerialize.LdType = (LVEms8540.Function)settings["LdType"].Value;

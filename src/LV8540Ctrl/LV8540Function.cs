@@ -137,7 +137,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsNone(), true);
+            AddMode("", new MeterUnitsNone(), true);
         }
     }
 
@@ -154,7 +154,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsVoltage(), true);
+            AddMode("", new MeterUnitsVoltage(), true);
         }
     }
 
@@ -167,7 +167,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsCurrent(), true);
+            AddMode("", new MeterUnitsCurrent(), true);
         }
     }
 
@@ -190,7 +190,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsPower(), true);
+            AddMode("", new MeterUnitsPower(), true);
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         /// </summary>
         protected void InitMode(Int32 units)
         {
-            AddMode("", (MeterUnits)new MeterUnitsPower(units), true);
+            AddMode("", new MeterUnitsPower(units), true);
         }
     }
 
@@ -211,7 +211,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsEnergy(), true);
+            AddMode("", new MeterUnitsEnergy(), true);
         }
     }
 
@@ -230,12 +230,12 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsTemperature(), true);
+            AddMode("", new MeterUnitsTemperature(), true);
         }
 
         protected void InitMode(Int32 units)
         {
-            AddMode("", (MeterUnits)new MeterUnitsTemperature(units), true);
+            AddMode("", new MeterUnitsTemperature(units), true);
         }
     }
 
@@ -255,12 +255,12 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsTorque(), true);
+            AddMode("", new MeterUnitsTorque(), true);
         }
 
         protected void InitMode(Int32 units)
         {
-            AddMode("", (MeterUnits)new MeterUnitsTorque(units), true);
+            AddMode("", new MeterUnitsTorque(units), true);
         }
     }
 
@@ -273,7 +273,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsSpeed(), true);
+            AddMode("", new MeterUnitsSpeed(), true);
         }
     }
 
@@ -286,7 +286,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         protected override void InitMode()
         {
-            AddMode("", (MeterUnits)new MeterUnitsVanePos(), true);
+            AddMode("", new MeterUnitsVanePos(), true);
         }
     }
 

@@ -238,12 +238,12 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			if (!IsDisposed)
 			{
 
-				if (((PropertyGrid)propertyGrid).SelectedObject == null)
+				if (propertyGrid.SelectedObject == null)
 					return;
-				if (((PropertyGrid)propertyGrid).SelectedGridItem.PropertyDescriptor != null
-					&& typeof(Setting).IsInstanceOfType(((PropertyGrid)propertyGrid).SelectedObject) == true)
+				if (propertyGrid.SelectedGridItem.PropertyDescriptor != null
+					&& typeof(Setting).IsInstanceOfType(propertyGrid.SelectedObject) == true)
 				{
-					SettingModifier settingModifier = ((Setting)((PropertyGrid)propertyGrid).SelectedObject)[((PropertyGrid)propertyGrid).SelectedGridItem.PropertyDescriptor.Name];
+					SettingModifier settingModifier = ((Setting)propertyGrid.SelectedObject)[propertyGrid.SelectedGridItem.PropertyDescriptor.Name];
 
 					if (settingModifier.TypeConverter.GetInterface("IStepConverter") != null)
 					{
