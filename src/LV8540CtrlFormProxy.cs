@@ -91,7 +91,7 @@ namespace RaltaLia.Instruments
                 LV8540CtrlSettings lLV8540CtrlSettings = ((LV8540CtrlModuleForm)mInstrumentMainForm).Settings8540;
                 lModule.GetSettings(ref value, lLV8540CtrlSettings);
 
-                return value; ;
+                return value;
             }
 
             /// <summary>

@@ -39,7 +39,6 @@ namespace RaltaLia.Instruments
 
             public override void OnTranslate(Object paramSender, EventArgs paramEvent)
             {
-                LV8540CtrlSettings lLV8540CtrlSettings = ((LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm).Settings8540;
                 Type lResType = typeof(Resources.Translation.Strings);
 
                 Windows.Forms.LVThreadSafe.SetPropertyFromResKey(this, lResType, "FormFrontPanel", "Text");

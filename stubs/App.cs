@@ -132,8 +132,6 @@ namespace RaltaLia
     [Serializable]
     public class LVRecordSetting
     {
-        public LVRecordSetting() { }
-
         public LVRecordSetting(string instrument, string description, string units)
         {
             Instrument = instrument;
@@ -150,8 +148,6 @@ namespace RaltaLia
     [Serializable]
     public class LVRecordData
     {
-        public LVRecordData() { }
-
         public LVRecordData(string instrument, string description, float value)
         {
             Instrument = instrument;

@@ -189,11 +189,6 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			double power = 0.0;
 			long currentTime;
 			
-			LVModule module = LV8540Ctrl.GetApp().Module;
-			IFactory factory = module.AcqFactory;
-
-			IEmsDaiController daiController =
-				(IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), 0);
 			val = data[0];
 			meter1.Precision = "#0";
 			meter1.Value = val; 
@@ -397,11 +392,6 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
 		private void OnSettingsChanged(object obj, SettingEventArgs args)
 		{
-			LVModule module = LV8540Ctrl.GetApp().Module;
-			IFactory factory = module.AcqFactory;
-
-			IEmsDaiController daiController =
-				(IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), 0);
 			switch(args.Setting.Name)
 			{
 				case "SpeedCtrl":

@@ -51,11 +51,11 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         }
         public void GetSettings(ref LV8540CtrlSerializable lv8540CtrlSerialize, LV8540CtrlSettings settings)
         {
-            LV8540CtrlSerializableHelper lv8540CtrlSerializableHelper = new LV8540CtrlSerializableHelper(ref lv8540CtrlSerialize, settings);
+            new LV8540CtrlSerializableHelper(ref lv8540CtrlSerialize, settings);
         }
         public void SetSettings(LV8540CtrlSerializable lv8540CtrlDeserialize, LV8540CtrlSettings settings)
         {
-            LV8540CtrlSerializableHelper lv8540CtrlSerializableHelper = new LV8540CtrlSerializableHelper(lv8540CtrlDeserialize, settings);
+            new LV8540CtrlSerializableHelper(lv8540CtrlDeserialize, settings);
 
         }
         /// <summary>

@@ -521,7 +521,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         /// </summary>
         public void GetTableSetting(ref string instrument, ref string instrumentName, ref ArrayList setting)
         {
-            LVRecordSetting record = new LVRecordSetting();
+            LVRecordSetting record;
             
             instrument = LV8540Ctrl.GetApp().GetType().Name;
             instrumentName = RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.Name8540;
@@ -763,7 +763,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             string instrument;
             instrument = LV8540Ctrl.GetApp().GetType().Name;
 
-            LVRecordData record = new LVRecordData();
+            LVRecordData record;
 
             float val;
 
@@ -927,13 +927,13 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		}
         private void CopyDefaultFriction()
         {
-            DialogResult result = MessageBox.Show(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.MessageResetFrictionLUT, RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.ResetFrictionLUT, MessageBoxButtons.YesNo);
+            MessageBox.Show(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.MessageResetFrictionLUT, RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.ResetFrictionLUT, MessageBoxButtons.YesNo);
         }
         private void OverwriteFrictionLUT()
         {
             if (LV8540Ctrl.GetApp().ProgramMode == LVApp.ExecutingMode.QCMode)
             {
-                DialogResult result = MessageBox.Show(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.MessageOverwriteFrictionLUT, RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.OverwriteFrictionLUT, MessageBoxButtons.YesNo);
+                MessageBox.Show(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.MessageOverwriteFrictionLUT, RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings.OverwriteFrictionLUT, MessageBoxButtons.YesNo);
             }
 
         }

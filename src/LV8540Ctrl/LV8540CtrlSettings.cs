@@ -174,10 +174,6 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         /// </summary>
         public void Write()
         {
-            LVModule mod = LV8540Ctrl.GetApp().Module;
-            RaltaLia.AcqInterfaces.IFactory f = mod.AcqFactory;
-            IEmsDaiController ems = (IEmsDaiController)f.GetMultiInstanceOf(typeof(IEmsDaiController), 0);
-
             Write("LdType");
             Write("OpStatus");
             Write("Speed");
@@ -204,9 +200,6 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
         private void OnSettingsChanged(Object obj, SettingEventArgs args)
         {
-            LV8540CtrlModule mod = (LV8540CtrlModule)LV8540Ctrl.GetApp().Module;
-            LV8540CtrlModuleForm module = (LV8540CtrlModuleForm)mod.ModuleForm;
-
             // The changed value goes to the controller before any dependent setting is reset.
             Write(args.Setting.PropertyName);
 

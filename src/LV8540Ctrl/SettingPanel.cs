@@ -157,8 +157,6 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		/// </summary>
 		public void UnitsChanged(int unitsType, bool unitSwitch)
 		{
-			LV8540CtrlModuleForm mainForm = (LV8540CtrlModuleForm)LV8540Ctrl.GetApp().MainForm;
-			
 			units = unitsType;
 
 			if (unitSwitch == true)
@@ -418,7 +416,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 				return (float)Convert.ToDouble(String.Format("{0:0.####}", value / 0.22480895f));
 
 			else	//Inmperial
-				return (float)Convert.ToDouble(String.Format("{0:0.####}", value = value * 0.22480895f));
+				return (float)Convert.ToDouble(String.Format("{0:0.####}", value * 0.22480895f));
 		}
 
 		/// <summary>
