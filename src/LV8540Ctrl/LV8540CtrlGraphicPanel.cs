@@ -124,14 +124,14 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
 		public void OnMeterSettingChanged(object sender, MeterEventArgs e)
 		{
-			LV8540Ctrl module = (LV8540Ctrl)LVApp.GetApp(typeof(LV8540Ctrl));
+			LV8540Ctrl app = (LV8540Ctrl)LVApp.GetApp(typeof(LV8540Ctrl));
 			// Only a Reset on the energy meter clears its value. Every meter setting change is
-			// then forwarded to the module so the data table is resent.
+			// then forwarded to the app so the data table is resent.
 			if(sender == meter4 && e.ButtonType == ButtonTypeEnum.Reset)
 			{
 				((Meter)sender).Value = 0;
 			}
-			module.SendSettingsForDataTableChanged();
+			app.SendSettingsForDataTableChanged();
 		}
 		public void SelectLoad()
 		{
@@ -430,14 +430,14 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		private string GetMeterTypeDesc(MeterType mt)
 		{
 			Type type = mt.GetType();
-			System.Reflection.FieldInfo mtt = type.GetField(mt.ToString());
-			System.ComponentModel.DescriptionAttribute[] av =
-				(System.ComponentModel.DescriptionAttribute[])mtt.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
+			System.Reflection.FieldInfo field = type.GetField(mt.ToString());
+			System.ComponentModel.DescriptionAttribute[] descriptions =
+				(System.ComponentModel.DescriptionAttribute[])field.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
 			// Falls back to an empty string when the member has no Description attribute, for
 			// example one added later without it.
-			if(av.Length == 1)
+			if(descriptions.Length == 1)
             {
-                return av[0].Description;
+                return descriptions[0].Description;
 
             }
 			return "";

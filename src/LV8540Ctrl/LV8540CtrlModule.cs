@@ -112,12 +112,12 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             // Only the first item of a batch is shown, and its first channel must hold a float
             // array.
             _8540Data = (LV8540Data)aData[0];
-            System.Collections.ArrayList a = _8540Data.GetAllChannels();
+            System.Collections.ArrayList channels = _8540Data.GetAllChannels();
             // Any error while refreshing the form is written to the trace and dropped, so a bad
             // batch does not stop data reception.
             try
             {
-                ((LV8540CtrlModuleForm)ModuleForm).UpdateData((float[])a[0]);
+                ((LV8540CtrlModuleForm)ModuleForm).UpdateData((float[])channels[0]);
             }
             catch
             {

@@ -465,9 +465,9 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		/// </summary>
 		public override void OnTranslate(object sender, EventArgs e)
 		{
-			Type typeFromHandle = typeof(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings);
+			Type lResType = typeof(RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings);
 			base.OnTranslate(sender, e);
-			LVThreadSafe.SetPropertyFromResKey(this, typeFromHandle, "Form8540Ctrl", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this, lResType, "Form8540Ctrl", "Text", null);
 		}
 		public ResourceManager GetRessMgr()
 		{
@@ -476,29 +476,29 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
         public void UnitsChanged(int unitsType)
         {
-            bool on_off = true;
-            bool all = true;
+            bool unitSwitch = true;
+            bool powerUnitsChanged = true;
 
-            // Both old and new units in {0,1} or both in {2,3} clears on_off; e.g. 0 to 1 gives
-            // on_off false, while 0 to 3 leaves it true.
+            // Both old and new units in {0,1} or both in {2,3} clears unitSwitch; e.g. 0 to 1
+            // gives unitSwitch false, while 0 to 3 leaves it true.
             if ((units == 0 || units == 1) && (unitsType == 0 || unitsType == 1))
-                on_off = false;
+                unitSwitch = false;
             else if ((units == 2 || units == 3) && (unitsType == 2 || unitsType == 3))
-                on_off = false;
+                unitSwitch = false;
 
-            // Both in {0,2} or both in {1,3} clears all; e.g. 0 to 2 gives all false and on_off
-            // true, and 1 to 2 leaves both true.
+            // Both in {0,2} or both in {1,3} clears powerUnitsChanged; e.g. 0 to 2 gives
+            // powerUnitsChanged false and unitSwitch true, and 1 to 2 leaves both true.
             if ((units == 0 || units == 2) && (unitsType == 0 || unitsType == 2))
-                all = false;
+                powerUnitsChanged = false;
             else if ((units == 1 || units == 3) && (unitsType == 1 || unitsType == 3))
-                all = false;
+                powerUnitsChanged = false;
 
             // The old value must be compared above before it is overwritten here; the settings and
             // meter panel calls below receive the new value.
             units = unitsType;
-            this.SettingsPanel.UnitsChanged(unitsType, on_off);
+            this.SettingsPanel.UnitsChanged(unitsType, unitSwitch);
             this.Settings8540.UnitsChanged(units);
-            this.meterPanel.UnitsChanged((LVEmsGlobal.UnitsEnum)units, on_off, all);
+            this.meterPanel.UnitsChanged((LVEmsGlobal.UnitsEnum)units, unitSwitch, powerUnitsChanged);
             LVThreadSafe.Refresh(this.SettingsPanel);
             this.SettingsPanel.Translate();
 
@@ -758,7 +758,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
         /// that does not parse is recorded as 0. Both steps use the current culture, so the round
         /// trip matches.
         /// </summary>
-        private void AddRecord(ref ArrayList data, string text, string obj)
+        private void AddRecord(ref ArrayList data, string text, string value)
         {
             string instrument;
             instrument = LV8540Ctrl.GetApp().GetType().Name;
@@ -769,7 +769,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 
             try
             {
-                val = Convert.ToSingle(obj);
+                val = Convert.ToSingle(value);
             }
             catch
             {

@@ -23,21 +23,21 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		public SettingPanel(Assembly assmbly, string ressources, string key)
+		public SettingPanel(Assembly assembly, string ressources, string key)
 			: this()
 		{
 			strRes = ressources;
 			strKey = key;
-			strAssembly = assmbly;
+			resAssembly = assembly;
 
 			// An empty resource name or key leaves the title text as it is.
 			if (strRes != "" && strKey != "")
-				LVThreadSafe.SetText(this, Setting.GetText(assmbly, strRes, strKey));
+				LVThreadSafe.SetText(this, Setting.GetText(assembly, strRes, strKey));
 		}
 
 		protected string strRes = "";
 		protected string strKey = "";
-		protected Assembly strAssembly;
+		protected Assembly resAssembly;
 
 		public SettingPanel()
 		{
@@ -96,7 +96,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 		public void Translate()
 		{
 			if (strRes != "" && strKey != "")
-				LVThreadSafe.SetText(this, Setting.GetText(strAssembly, strRes, strKey));
+				LVThreadSafe.SetText(this, Setting.GetText(resAssembly, strRes, strKey));
 
 			if (propertyGrid.SelectedObject is Setting)
 			{
