@@ -235,8 +235,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			// A one-shot refresh, or a reading while continuous refresh is off, adds no energy.
 			double time = contRefreshButton.Checked ? currentTime - lastTime : 0;
 			lastTime = currentTime;
-			// DateTime ticks are 100 ns, so dividing by 10,000,000 gives seconds.
-			time /= 10000000.0;
+			// DateTime ticks are 100 ns, so dividing by TicksPerSecond gives seconds.
+			time /= TimeSpan.TicksPerSecond;
 
 			// Energy is accumulated in watt-hours: W·s / 3600. For example, 314.2 W over 0.5 s
 			// adds about 0.0436 Wh. It always uses the watt value, whatever unit meter3 is

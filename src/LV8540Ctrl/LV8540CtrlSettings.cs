@@ -15,8 +15,8 @@ namespace RaltaLia.Instruments.LV8540Ctrl
     public class LV8540CtrlSettings : Setting
     {
         /// <summary>
-        /// The order numbers match the category index in the Translation attributes: 2 for the
-        /// function category, 1 for the speed, torque and status settings.
+        /// The category order given to the Translation attributes: 2 for the function category,
+        /// 1 for the speed, torque and status settings.
         /// </summary>
         public const Int32 CategoryFunctionOrder = 2;
         public const Int32 CategorySettingsOrder = 1;
@@ -46,7 +46,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             this["LdType"].AllowedEnumValues = new object[] { LVEms8540.Function.Speed, LVEms8540.Function.Brake, LVEms8540.Function.TorqueSpeed };
         }
 
-        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", 2, "CategoryFunction", "SettingFunctionName", "SettingFunctionDesc")]
+        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", CategoryFunctionOrder, "CategoryFunction", "SettingFunctionName", "SettingFunctionDesc")]
         [TypeConverter(typeof(EnumerationConverter))]
         [DefaultValue(LVEms8540.Function.Brake)]
         [Localizable(true)]
@@ -79,7 +79,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             }
         }
 
-        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", 1, "CategorySettings",
+        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", CategorySettingsOrder, "CategorySettings",
         "SettingSpeedName", "SettingSpeedDesc")]
         [RaltaLia.Settings.Validation(typeof(float), 0f, 1800f, "0.0", false)]
         [RaltaLia.Settings.Step(1f, 0.1f)]
@@ -94,7 +94,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             set { speed = value; }
         }
 
-        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", 1, "CategorySettings", "SettingTorqueName", "SettingTorqueDesc")]
+        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", CategorySettingsOrder, "CategorySettings", "SettingTorqueName", "SettingTorqueDesc")]
         [RaltaLia.Settings.Validation(typeof(float), 0f, 3f, "0.00", false)]
         [Step(0.1f, 0.01f)]
         [DefaultValue(0f)]
@@ -108,7 +108,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             set { torque = value; }
         }
 
-        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", 1, "CategorySettings",
+        [RaltaLia.Settings.Translation("RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings", CategorySettingsOrder, "CategorySettings",
         "SettingStatusName", "SettingStatusDesc")]
         [DefaultValue(StartStopStatus.Off)]
         [ReadOnly(false)]
