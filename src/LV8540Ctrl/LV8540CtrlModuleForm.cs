@@ -79,10 +79,10 @@ namespace RaltaLia.Instruments.LV8540Ctrl
             // Initialisation de Settings8540
             settings = new LV8540CtrlSettings();
 
-            Assembly a = this.GetType().Assembly;
-            string str = "RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings";
+            Assembly assembly = this.GetType().Assembly;
+            string resources = "RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings";
 
-            settingsPanel = new SettingPanel(a, str, "MainSettings");
+            settingsPanel = new SettingPanel(assembly, resources, "MainSettings");
 
             settingsPanel.DockAreas = DockAreas.Float | DockAreas.DockLeft | DockAreas.DockRight | DockAreas.DockTop | DockAreas.DockBottom;
 
@@ -900,10 +900,10 @@ namespace RaltaLia.Instruments.LV8540Ctrl
 			{
                 if (settingsPanel == null)
                 {
-                    Assembly a = this.GetType().Assembly;
-                    string str = "RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings";
+                    Assembly assembly = this.GetType().Assembly;
+                    string resources = "RaltaLia.Instruments.LV8540Ctrl.Resources.Translation.Strings";
 
-                    settingsPanel = new SettingPanel(a, str, "MainSettings");
+                    settingsPanel = new SettingPanel(assembly, resources, "MainSettings");
                     return;
                 }
 

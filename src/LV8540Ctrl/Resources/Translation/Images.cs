@@ -17,7 +17,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
         /// Evaluated once, when the class is first used. It ends with a backslash so a culture
         /// folder can follow.
         /// </summary>
-        private static String entryAssemblyName = (Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)) + "\\";
+        private static String entryAssemblyDirectory = (Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)) + "\\";
 
         internal static string Culture
         {
@@ -33,7 +33,7 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
             {
                 // For example, culture "fr" gives the entry directory +
                 // "fr\LV8540Ctrl.ExternalRes.dll".
-                return entryAssemblyName + Culture + res;
+                return entryAssemblyDirectory + Culture + res;
             }
         }
 
@@ -46,22 +46,22 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
             // a missing "en" file or any other load error propagates.
             get
             {
-                Assembly def;
+                Assembly assembly;
 
                 // Catch error when the target culture's satelite assembly doesn't exist
                 try
                 {
                     // Load the assembly for the culture
-                    def = Assembly.LoadFrom(ResPath);
+                    assembly = Assembly.LoadFrom(ResPath);
                 }
                 catch (System.IO.FileNotFoundException ex)
                 {
                     // Load the default satelite assembly if it couldn't load above
-                    def = Assembly.LoadFrom(entryAssemblyName + "en\\" + res);
+                    assembly = Assembly.LoadFrom(entryAssemblyDirectory + "en\\" + res);
                     System.Diagnostics.Trace.WriteLine("LV8540CtrlImageRes: " + ex.ToString());
                 }
 
-                return def;
+                return assembly;
             }
 
             #endregion Get value
@@ -74,10 +74,10 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
                 // The stream is left open because an image built by Image.FromStream needs its
                 // stream for its whole lifetime. A resource name not found in the assembly returns
                 // null.
-                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("facade_8540_USB.jpg");
+                System.IO.Stream stream = ResAssembly.GetManifestResourceStream("facade_8540_USB.jpg");
 
-                if (mStream != null)
-                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                if (stream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(stream);
                 else
                     return null;
             }
@@ -87,10 +87,10 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
         {
             get
             {
-                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("CSPrimeMoverCW.jpg");
+                System.IO.Stream stream = ResAssembly.GetManifestResourceStream("CSPrimeMoverCW.jpg");
 
-                if (mStream != null)
-                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                if (stream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(stream);
                 else
                     return null;
             }
@@ -100,10 +100,10 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
         {
             get
             {
-                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("CSPrimeMoverCCW.jpg");
+                System.IO.Stream stream = ResAssembly.GetManifestResourceStream("CSPrimeMoverCCW.jpg");
 
-                if (mStream != null)
-                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                if (stream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(stream);
                 else
                     return null;
             }
@@ -113,10 +113,10 @@ namespace RaltaLia.Instruments.LV8540Ctrl.Resources.Translation
         {
             get
             {
-                System.IO.Stream mStream = ResAssembly.GetManifestResourceStream("Torque2Quad.jpg");
+                System.IO.Stream stream = ResAssembly.GetManifestResourceStream("Torque2Quad.jpg");
 
-                if (mStream != null)
-                    return (Bitmap)System.Drawing.Image.FromStream(mStream);
+                if (stream != null)
+                    return (Bitmap)System.Drawing.Image.FromStream(stream);
                 else
                     return null;
             }
