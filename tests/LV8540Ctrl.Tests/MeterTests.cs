@@ -30,8 +30,10 @@ namespace LV8540Ctrl.Tests
                 host.Device.Log.Clear();
                 host.Click(1, 2);
 
-                Assert.True(Host.WaitFor(() => panel.Meter1.Value == 1500));
+                // The power is written after speed and torque, on the acquisition thread.
+                Assert.True(Host.WaitFor(() => panel.Meter3.Value > 0));
                 Assert.Equal(new object[] { "Refresh8540" }, host.Device.Log.ToArray());
+                Assert.Equal(1500, panel.Meter1.Value);
                 Assert.Equal(2, panel.Meter2.Value);
                 Assert.Equal(314.2, Math.Round(panel.Meter3.Value, 1));
                 Assert.Equal(0, panel.Meter4.Value);
